@@ -74,6 +74,11 @@ namespace UC2CT
 
         private void SeclectedLanguageItemsChanged(object sender, RibbonControlEventArgs e)
         {
+            ProjectInfo.Language = (string)LanguageDropDown.SelectedItem.Tag;
+
+            Properties.Resources.Culture = new System.Globalization.CultureInfo(ProjectInfo.Language);
+
+            PresentationManager.Draw();
         }
 
         private void ClickNewProjectButton(object sender, RibbonControlEventArgs e)
@@ -258,6 +263,8 @@ namespace UC2CT
                 return;
             }
 
+            Properties.Resources.Culture = prevCulture;
+
             SaveProject(saveFileDialog.FileName);
 
             PathEditBox.Text = ProjectInfo.ProjectPath;
@@ -329,6 +336,8 @@ namespace UC2CT
                 return;
             }
 
+            Properties.Resources.Culture = prevCulture;
+
             Properties.Settings.Default.ProjectPath = Path.GetDirectoryName(saveFileDialog.FileName);
 
             var exporter = new XMIExporter();
@@ -399,6 +408,8 @@ namespace UC2CT
                 Properties.Resources.Culture = prevCulture;
                 return;
             }
+
+            Properties.Resources.Culture = prevCulture;
 
             try
             {
