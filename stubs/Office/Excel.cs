@@ -251,7 +251,7 @@ namespace Microsoft.Office.Interop.Excel
 
         internal object Get(string name)
         {
-            Worksheet.Data.TryGetValue(Addresses.First(), out var cell);
+            Worksheet.Data.TryGetValue((Row, Column), out var cell);
             return cell != null && cell.TryGetValue(name, out var value) ? value : null;
         }
 

@@ -18,12 +18,6 @@ namespace Microsoft.Office.Tools.Ribbon
 
     public class RibbonControlEventArgs : EventArgs
     {
-        internal RibbonControlEventArgs(RibbonControl control)
-        {
-            Control = control;
-        }
-
-        public RibbonControl Control { get; }
     }
 
     public class RibbonUIEventArgs : EventArgs
@@ -87,7 +81,7 @@ namespace Microsoft.Office.Tools.Ribbon
         /// </summary>
         public void PerformClick()
         {
-            Click?.Invoke(this, new RibbonControlEventArgs(this));
+            Click?.Invoke(this, new RibbonControlEventArgs());
         }
     }
 
@@ -103,7 +97,7 @@ namespace Microsoft.Office.Tools.Ribbon
         public void EnterText(string text)
         {
             Text = text;
-            TextChanged?.Invoke(this, new RibbonControlEventArgs(this));
+            TextChanged?.Invoke(this, new RibbonControlEventArgs());
         }
     }
 
@@ -131,12 +125,12 @@ namespace Microsoft.Office.Tools.Ribbon
         public void Choose(string label)
         {
             SelectedItem = Items.First(item => item.Label == label);
-            SelectionChanged?.Invoke(this, new RibbonControlEventArgs(this));
+            SelectionChanged?.Invoke(this, new RibbonControlEventArgs());
         }
 
         internal void LoadItems()
         {
-            ItemsLoading?.Invoke(this, new RibbonControlEventArgs(this));
+            ItemsLoading?.Invoke(this, new RibbonControlEventArgs());
         }
     }
 
