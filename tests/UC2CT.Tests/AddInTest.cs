@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Tools.Excel;
 using Microsoft.Office.Tools.Ribbon;
@@ -259,6 +261,14 @@ namespace UC2CT.Tests
             Assert.Equal(path, Project.ProjectPath);
             Assert.Equal(new[] { "Web shopはAvailabilityを満たす", "Web shopはIntegrityを満たす" },
                 Project.ArgumentModel.TopClaim.ChildClaims.Select(claim => claim.Content));
+
+            // A file that holds anything but a project's types is refused before it is created.
+            var foreign = Path.Combine(NewFolder(), "foreign.uc2ct");
+            using (var stream = File.Create(foreign))
+            {
+                new BinaryFormatter().Serialize(stream, new Version(1, 2));
+            }
+            Assert.Throws<SerializationException>(() => Globals.ThisAddIn.LoadProject(foreign));
         }
 
         [Fact]

@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UC2CT.Model.Project;
 
@@ -11,20 +14,50 @@ namespace UC2CT.Service
     {
         public void Serialize(string path, ProjectInfo project)
         {
-            var fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
-            var binaryFormatter = new BinaryFormatter();
-            binaryFormatter.Serialize(fileStream, project);
-            fileStream.Close();
+            using (var fileStream = new FileStream(path, FileMode.Create, FileAccess.Write))
+            {
+                var binaryFormatter = new BinaryFormatter();
+                binaryFormatter.Serialize(fileStream, project);
+            }
         }
 
         public object Deserialize(string path)
         {
-            var fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
-            var binaryFormatter = new BinaryFormatter();
-            var project = binaryFormatter.Deserialize(fileStream);
-            fileStream.Close();
+            using (var fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
+            {
+                var binaryFormatter = new BinaryFormatter { Binder = new ProjectBinder() };
+                var project = binaryFormatter.Deserialize(fileStream);
 
-            return project;
+                return project;
+            }
+        }
+
+        /// <summary>
+        /// Lets a project file create only the types a project is made of: the project's own types,
+        /// primitives, strings and the generic collections of them. Any other type is refused.
+        /// </summary>
+        private class ProjectBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsProjectType(type))
+                {
+                    throw new SerializationException(typeName + " is not part of a UC2CT project.");
+                }
+                return type;
+            }
+
+            private static bool IsProjectType(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsProjectType(type.GetElementType());
+                }
+                return (type.Assembly == typeof(ProjectInfo).Assembly || type.IsPrimitive || type == typeof(string)
+                        || type.Namespace == "System.Collections.Generic")
+                       && type.GetGenericArguments().All(IsProjectType);
+            }
         }
     }
 }
