@@ -9,6 +9,7 @@ using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Tools.Excel;
 using Microsoft.Office.Tools.Ribbon;
 using UC2CT.Model.Argument;
+using UC2CT.Model.Definition.Architecture;
 using UC2CT.Model.Project;
 using UC2CT.Properties;
 using UC2CT.Service;
@@ -129,6 +130,15 @@ namespace UC2CT.Tests
                 Assert.Contains(goal + " satisfies Dependability", Texts);
             }
             Assert.False(_ribbon.ArchitectureDecompositionButton.Enabled);
+
+            // Instances added to a definition are found by their ids, also when they share a name.
+            var definition = new ArchitectureDefinitionModel();
+            var node = new NodeInstance { Id = "n2", Name = "Server" };
+            var relation = new RelationInstance { Id = "r2", Name = "Server" };
+            definition.AddNodeInstances(new[] { new NodeInstance { Id = "n1", Name = "Server" }, node });
+            definition.AddRelationInstances(new[] { new RelationInstance { Id = "r1", Name = "Server" }, relation });
+            Assert.Same(node, definition.GetModelInstanceById("n2"));
+            Assert.Same(relation, definition.GetModelInstanceById("r2"));
         }
 
         [Fact]

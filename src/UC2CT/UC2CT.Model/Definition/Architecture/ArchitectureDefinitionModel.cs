@@ -40,13 +40,16 @@ namespace UC2CT.Model.Definition.Architecture
 
             // モデルノード定義・モデルリレーション定義を読み込む
             var types = model.Element("types");
+            FormatAssert(types != null);
             var nodesElement = types.Element("nodes");
+            FormatAssert(nodesElement != null);
             foreach (var node in nodesElement.Elements())
             {
                 _nodeTypes.Add(node.Value, new NodeType() { Name = node.Value });
             }
 
             var relationsElement = types.Element("relations");
+            FormatAssert(relationsElement != null);
             foreach (var relation in relationsElement.Elements())
             {
                 _relationTypes.Add(relation.Value, new RelationType() { Name = relation.Value });
@@ -188,7 +191,7 @@ namespace UC2CT.Model.Definition.Architecture
         {
             foreach (var node in nodeInstances)
             {
-                _nodeInstances.Add(node.Name, node);
+                _nodeInstances.Add(node.Id, node);
             }
         }
 
@@ -196,7 +199,7 @@ namespace UC2CT.Model.Definition.Architecture
         {
             foreach (var relation in relationInstances)
             {
-                _relationInstances.Add(relation.Name, relation);
+                _relationInstances.Add(relation.Id, relation);
             }
         }
 
