@@ -303,7 +303,8 @@ namespace UC2CT
                     {
                         ClickSaveAsButton(null, null);
                     }
-                    break;
+                    // A cancelled Save As leaves the project unsaved: keep it open.
+                    return !ProjectInfo.ArgumentModel.Dirty;
             }
 
             return true;
