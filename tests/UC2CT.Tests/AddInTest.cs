@@ -234,11 +234,19 @@ namespace UC2CT.Tests
         public void RereadRiskDefinitionKeepsRisksWithTheirDeviationsAndRemovesTheOthers()
         {
             DecomposeByRisk("Shop server satisfies Availability");
+            var broken = NewFolder();
+            File.WriteAllText(Path.Combine(broken, "RiskDefinition.xml"),
+                "<riskDefinition><deviations><deviation name='Too late' /></deviations><risks>" +
+                "<risk name='Outage'><struct><deviation-ref>Too late</deviation-ref><deviation-ref>Gone</deviation-ref></struct></risk></risks></riskDefinition>");
             var folder = NewFolder();
             File.WriteAllText(Path.Combine(folder, "RiskDefinition.xml"),
                 "<riskDefinition><deviations><deviation name='Too late' /><deviation name='Lost' /></deviations><risks>" +
                 "<risk name='Overload'><struct><deviation-ref>Too late</deviation-ref></struct></risk>" +
+                "<risk name='Outage'><struct><deviation-ref>Too late</deviation-ref></struct></risk>" +
                 "<risk name='Tampering'><struct><deviation-ref>Lost</deviation-ref></struct></risk></risks></riskDefinition>");
+
+            // A file that fails to load leaves the definition as it was, so Outage is seen to lose a deviation.
+            Assert.Throws<FormatException>(() => Project.DefinitionModel.ReloadRiskDefinition(broken));
 
             // What ClickUpdateRiskDefinitionButton does once its folder dialog is answered.
             Project.DefinitionModel.ReloadRiskDefinition(folder);

@@ -16,7 +16,7 @@ namespace UC2CT.Model.Definition {
 
         private readonly ArchitectureDefinitionModel _modelDefinitionModel = new ArchitectureDefinitionModel();
         private readonly QualityDefinitionModel _qualityDefinitionModel = new QualityDefinitionModel();
-        private readonly RiskDefinitionModel _riskDefinitionModel = new RiskDefinitionModel();
+        private RiskDefinitionModel _riskDefinitionModel = new RiskDefinitionModel();
 
         public string DefinitionPath { get; set; }
 
@@ -61,7 +61,13 @@ namespace UC2CT.Model.Definition {
         /// </summary>
         public void ReloadRiskDefinition(string path) {
             _oldRiskDefinitionModel = new RiskDefinitionModel(_riskDefinitionModel);
-            RiskDefinitionModel.LoadDefinition(path);
+            try {
+                RiskDefinitionModel.LoadDefinition(path);
+            } catch {
+                // A file that does not load leaves the risk definition as it was.
+                _riskDefinitionModel = _oldRiskDefinitionModel;
+                throw;
+            }
         }
 
         /// <summary>
