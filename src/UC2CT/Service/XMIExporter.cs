@@ -28,7 +28,7 @@ namespace UC2CT.Service {
                 new XAttribute(XNamespace.Xmlns + "ARM", nsArm),
                 new XAttribute(XNamespace.Xmlns + "xmi", nsXmi),
                 new XAttribute(XNamespace.Xmlns + "xsi", nsXsi),
-                new XAttribute(nsXsi + "version", "2.0"));
+                new XAttribute(nsXmi + "version", "2.0"));
             document.Add(m_Root);
 
             ExportElement(root);
