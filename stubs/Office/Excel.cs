@@ -42,6 +42,11 @@ namespace Microsoft.Office.Interop.Excel
 
         public object Selection { get; private set; }
 
+        /// <summary>
+        /// While false, what the user does raises no event.
+        /// </summary>
+        public bool EnableEvents { get; set; } = true;
+
         public event AppEvents_SheetChangeEventHandler SheetChange;
 
         public event AppEvents_SheetSelectionChangeEventHandler SheetSelectionChange;
@@ -55,6 +60,15 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
+        /// The cells that both ranges share; null when they share none.
+        /// </summary>
+        public Range Intersect(Range Arg1, Range Arg2)
+        {
+            var addresses = Arg1.Addresses.Intersect(Arg2.Addresses).ToList();
+            return addresses.Count == 0 ? null : new Range(Arg1.Worksheet, addresses);
+        }
+
+        /// <summary>
         /// The user types a value into a cell. A locked cell of a protected sheet refuses it, as in Excel.
         /// </summary>
         /// <returns>false when the cell refused the value.</returns>
@@ -65,14 +79,20 @@ namespace Microsoft.Office.Interop.Excel
                 return false;
             }
             cell.Value2 = value;
-            SheetChange?.Invoke(cell.Worksheet, cell);
+            if (EnableEvents)
+            {
+                SheetChange?.Invoke(cell.Worksheet, cell);
+            }
             return true;
         }
 
         internal void Select(Range range)
         {
             Selection = range;
-            SheetSelectionChange?.Invoke(range.Worksheet, range);
+            if (EnableEvents)
+            {
+                SheetSelectionChange?.Invoke(range.Worksheet, range);
+            }
         }
     }
 
@@ -101,6 +121,23 @@ namespace Microsoft.Office.Interop.Excel
         /// <c>Range[cell1, cell2]</c>: the rectangle between two cells.
         /// </summary>
         public Range Range => Cells;
+
+        /// <summary>
+        /// The rectangle from the first to the last cell that holds anything.
+        /// </summary>
+        public Range UsedRange
+        {
+            get
+            {
+                var used = Data.Keys.ToList();
+                if (used.Count == 0)
+                {
+                    return Cells[1, 1];
+                }
+                return Range[Cells[used.Min(cell => cell.Row), used.Min(cell => cell.Column)],
+                             Cells[used.Max(cell => cell.Row), used.Max(cell => cell.Column)]];
+            }
+        }
 
         public bool ProtectContents { get; private set; }
 

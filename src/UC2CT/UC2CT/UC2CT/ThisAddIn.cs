@@ -37,7 +37,14 @@ namespace UC2CT
 
         private void ChangeSheet(object sheet, Range target)
         {
-            foreach (Range cell in target.Cells)
+            // Only the used cells can hold an argument element: a cleared column or sheet is not walked cell by cell.
+            var usedCells = Application.Intersect(target, target.Worksheet.UsedRange);
+            if (usedCells == null)
+            {
+                return;
+            }
+
+            foreach (Range cell in usedCells.Cells)
             {
                 PresentationManager.ChangeCellValue(cell);
             }

@@ -7,6 +7,7 @@ namespace UC2CT.Presentation
         /// <summary>
         /// Draw the argument model as the table in UC2-CT work sheet.
         /// Only the editable cells are left unlocked in the protected sheet.
+        /// The drawing is no edit of the user's: Excel raises no change event for its writes.
         /// </summary>
         public void Draw()
         {
@@ -15,25 +16,34 @@ namespace UC2CT.Presentation
                 return;
             }
 
-            _sheet.Unprotect();
-            _sheet.Cells.Clear();
-
-            var topClaim = Globals.ThisAddIn.ProjectInfo.ArgumentModel.TopClaim;
-            if (topClaim != null)
+            var application = Globals.ThisAddIn.Application;
+            application.EnableEvents = false;
+            try
             {
-                _valueTable = new object[_rowsForHeader + _rowsForOneElement + GetChildRowCount(topClaim), GetColumnCount()];
+                _sheet.Unprotect();
+                _sheet.Cells.Clear();
 
-                Range firstCell = _sheet.Cells[_headerRow, _startColum] as Range;
-                Range lastCell = _sheet.Cells[_headerRow + _valueTable.GetLength(0) - 1, _startColum + _valueTable.GetLength(1) - 1] as Range;
-                Range range = _sheet.Range[firstCell, lastCell];
+                var topClaim = Globals.ThisAddIn.ProjectInfo.ArgumentModel.TopClaim;
+                if (topClaim != null)
+                {
+                    _valueTable = new object[_rowsForHeader + _rowsForOneElement + GetChildRowCount(topClaim), GetColumnCount()];
 
-                SetStyle(range);
-                DrawTopClaim(topClaim);
+                    Range firstCell = _sheet.Cells[_headerRow, _startColum] as Range;
+                    Range lastCell = _sheet.Cells[_headerRow + _valueTable.GetLength(0) - 1, _startColum + _valueTable.GetLength(1) - 1] as Range;
+                    Range range = _sheet.Range[firstCell, lastCell];
 
-                range.Value2 = _valueTable;
+                    SetStyle(range);
+                    DrawTopClaim(topClaim);
+
+                    range.Value2 = _valueTable;
+                }
+
+                _sheet.Protect();
             }
-
-            _sheet.Protect();
+            finally
+            {
+                application.EnableEvents = true;
+            }
         }
     }
 }
