@@ -44,9 +44,18 @@ namespace UC2CT
                 return;
             }
 
-            foreach (Range cell in usedCells.Cells)
+            // What ChangeCellValue writes back (a refused value restored) is no edit of the user's either.
+            Application.EnableEvents = false;
+            try
             {
-                PresentationManager.ChangeCellValue(cell);
+                foreach (Range cell in usedCells.Cells)
+                {
+                    PresentationManager.ChangeCellValue(cell);
+                }
+            }
+            finally
+            {
+                Application.EnableEvents = true;
             }
         }
 

@@ -17,6 +17,7 @@ namespace UC2CT.Presentation
             }
 
             var application = Globals.ThisAddIn.Application;
+            var enableEvents = application.EnableEvents;
             application.EnableEvents = false;
             try
             {
@@ -42,7 +43,7 @@ namespace UC2CT.Presentation
             }
             finally
             {
-                application.EnableEvents = true;
+                application.EnableEvents = enableEvents;
             }
         }
     }
