@@ -131,7 +131,7 @@ namespace UC2CT
             this.LanguageDropDown.ShowItemImage = false;
             this.LanguageDropDown.ShowItemLabel = false;
             this.LanguageDropDown.ItemsLoading += new Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler(this.LoadLanguageItems);
-            this.LanguageDropDown.SelectionChanged += new Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler(this.SeclectedLanguageItemsChanged);
+            this.LanguageDropDown.SelectionChanged += new Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler(this.SelectedLanguageItemsChanged);
             // 
             // Decomposition
             // 

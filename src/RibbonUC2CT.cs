@@ -72,7 +72,7 @@ namespace UC2CT
             SelectLanguage(_japanese);
         }
 
-        private void SeclectedLanguageItemsChanged(object sender, RibbonControlEventArgs e)
+        private void SelectedLanguageItemsChanged(object sender, RibbonControlEventArgs e)
         {
             ProjectInfo.Language = (string)LanguageDropDown.SelectedItem.Tag;
 
@@ -415,7 +415,7 @@ namespace UC2CT
             try
             {
                 ProjectInfo.DefinitionModel.ReloadRiskDefinition(definitionFolderSelectionDialog.SelectedPath);
-                ProjectInfo.ArgumentModel.UpdateRiskDefiniitons();
+                ProjectInfo.ArgumentModel.UpdateRiskDefinitions();
                 PresentationManager.Draw();
                 ProjectInfo.DefinitionModel.PostReloadRiskDefinition();
             }

@@ -29,8 +29,8 @@ namespace UC2CT.Presentation
                 {
                     _valueTable = new object[_rowsForHeader + _rowsForOneElement + GetChildRowCount(topClaim), GetColumnCount()];
 
-                    Range firstCell = _sheet.Cells[_headerRow, _startColum] as Range;
-                    Range lastCell = _sheet.Cells[_headerRow + _valueTable.GetLength(0) - 1, _startColum + _valueTable.GetLength(1) - 1] as Range;
+                    Range firstCell = _sheet.Cells[_headerRow, _startColumn] as Range;
+                    Range lastCell = _sheet.Cells[_headerRow + _valueTable.GetLength(0) - 1, _startColumn + _valueTable.GetLength(1) - 1] as Range;
                     Range range = _sheet.Range[firstCell, lastCell];
 
                     SetStyle(range);

@@ -15,7 +15,7 @@ namespace UC2CT.Presentation
 
         private Worksheet _sheet;
 
-        private const int _startColum = 2; // left header starts column 2.
+        private const int _startColumn = 2; // left header starts column 2.
         private const int _headerRow = 2;  // first column argument elements start from row 2.
 
         private const int _columnsForTopClaim = 1;
@@ -78,12 +78,12 @@ namespace UC2CT.Presentation
             }
             else if (!argument.HasArchitectureClaim)
             {
-                _startQualityClaimColumn = _startColum + _columnsForTopClaim;                
+                _startQualityClaimColumn = _startColumn + _columnsForTopClaim;                
                 columnCount = _columnsForTopClaim + (qualityClaimColumn - 1) * _columnsForOneClaim;
             }
             else if (!argument.HasQualityClaim)
             {
-                _startModelClaimColumn = _startColum + _columnsForTopClaim;                
+                _startModelClaimColumn = _startColumn + _columnsForTopClaim;                
                 columnCount = _columnsForTopClaim + (modelClaimColumn - 1) * _columnsForOneClaim;
             }
             else
@@ -92,13 +92,13 @@ namespace UC2CT.Presentation
 
                 if (modelClaimLayer < qualityClaimLayer)
                 {
-                    _startModelClaimColumn = _startColum + _columnsForTopClaim;
-                    _startQualityClaimColumn = _startColum + (modelClaimColumn - 1) * _columnsForOneClaim + _columnsForTopClaim;
+                    _startModelClaimColumn = _startColumn + _columnsForTopClaim;
+                    _startQualityClaimColumn = _startColumn + (modelClaimColumn - 1) * _columnsForOneClaim + _columnsForTopClaim;
                 }
                 else
                 {
-                    _startQualityClaimColumn = _startColum + _columnsForTopClaim;
-                    _startModelClaimColumn = _startColum + (qualityClaimColumn - 1) * _columnsForOneClaim + _columnsForTopClaim;
+                    _startQualityClaimColumn = _startColumn + _columnsForTopClaim;
+                    _startModelClaimColumn = _startColumn + (qualityClaimColumn - 1) * _columnsForOneClaim + _columnsForTopClaim;
 
                 }
 
@@ -108,7 +108,7 @@ namespace UC2CT.Presentation
                 }
                 else
                 {
-                    _startRiskClaimColumn = _startColum + (layerCount - 1) * _columnsForOneClaim + _columnsForTopClaim;
+                    _startRiskClaimColumn = _startColumn + (layerCount - 1) * _columnsForOneClaim + _columnsForTopClaim;
                     _startRiskDeviationClaimColumn = _startRiskClaimColumn + _columnsForOneClaim;
                     columnCount = _columnsForTopClaim + (layerCount - 1 + _columnsForRiskClaim) * _columnsForOneClaim + _columnsForTopClaim;
                 }
@@ -123,17 +123,17 @@ namespace UC2CT.Presentation
         /// <param name="topClaim">Top claim element.</param>
         private void DrawTopClaim(Claim topClaim)
         {
-            Range header = _sheet.Cells[_headerRow, _startColum] as Range;
+            Range header = _sheet.Cells[_headerRow, _startColumn] as Range;
             DrawTextHeaderValue(header, Resources.LABEL_TOP_GOAL);
 
-            Range cell = _sheet.Cells[_headerRow + _rowsForHeader, _startColum] as Range;
-            Range bottomCell = _sheet.Cells[_headerRow + _rowsForOneElement + GetChildRowCount(topClaim), _startColum] as Range;
+            Range cell = _sheet.Cells[_headerRow + _rowsForHeader, _startColumn] as Range;
+            Range bottomCell = _sheet.Cells[_headerRow + _rowsForOneElement + GetChildRowCount(topClaim), _startColumn] as Range;
             Range range = _sheet.Range[cell, bottomCell];
 
-            Range textCell = _sheet.Cells[_headerRow + _rowsForHeader, _startColum] as Range;
+            Range textCell = _sheet.Cells[_headerRow + _rowsForHeader, _startColumn] as Range;
             DrawTextValue(textCell, range, topClaim);
 
-            Range achievementCell =_sheet.Cells[_headerRow + _rowsForOneElement, _startColum] as Range;
+            Range achievementCell =_sheet.Cells[_headerRow + _rowsForOneElement, _startColumn] as Range;
             DrawAchievementValue(achievementCell, topClaim);
 
             DrawChildren(topClaim, _headerRow + _rowsForHeader, _headerRow + 1);
@@ -536,7 +536,7 @@ namespace UC2CT.Presentation
         /// <returns>Pair(Tuple) of logical table index.</returns>
         private Tuple<int, int> ConvertCellIndexToValueTable(Range cell)
         {
-            return new Tuple<int, int>(cell.Row - _headerRow, cell.Column - _startColum);
+            return new Tuple<int, int>(cell.Row - _headerRow, cell.Column - _startColumn);
         }
 
         /// <summary>

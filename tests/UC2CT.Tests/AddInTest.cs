@@ -250,7 +250,7 @@ namespace UC2CT.Tests
 
             // What ClickUpdateRiskDefinitionButton does once its folder dialog is answered.
             Project.DefinitionModel.ReloadRiskDefinition(folder);
-            Project.ArgumentModel.UpdateRiskDefiniitons();
+            Project.ArgumentModel.UpdateRiskDefinitions();
             Globals.ThisAddIn.PresentationManager.Draw();
             Project.DefinitionModel.PostReloadRiskDefinition();
 

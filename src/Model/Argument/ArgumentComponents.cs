@@ -478,7 +478,7 @@ namespace UC2CT.Model.Argument
 
                     claims.Add(instanceClaim);
                 }
-                var strategy = CreateArgumentElement<Strategy>(Resources.TEXT_DECOMPOSE_MOEDL_INSTANCE);
+                var strategy = CreateArgumentElement<Strategy>(Resources.TEXT_DECOMPOSE_MODEL_INSTANCE);
                 RelateElements(pClaim, strategy, claims);
 
                 _instanceClaims.AddRange(claims);
@@ -716,7 +716,7 @@ namespace UC2CT.Model.Argument
             _dirty = true;
         }
 
-        public void DeleteFromManger(ArgumentElement element)
+        public void DeleteFromManager(ArgumentElement element)
         {
             if (_elements.ContainsKey(element.ObjectId))
             {
@@ -724,7 +724,7 @@ namespace UC2CT.Model.Argument
             }
         }
 
-        public void UpdateRiskDefiniitons()
+        public void UpdateRiskDefinitions()
         {
             var removeIds = new List<string>();
             var riskClaims = _elements.Values.OfType<RiskClaim>().ToList();

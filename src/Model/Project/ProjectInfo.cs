@@ -60,7 +60,7 @@ namespace UC2CT.Model.Project {
         }
 
         public void DeleteFromManager(ArgumentElement element) {
-            ArgumentModel.DeleteFromManger(element);
+            ArgumentModel.DeleteFromManager(element);
         }
     }
 }
