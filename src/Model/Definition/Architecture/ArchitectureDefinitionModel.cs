@@ -160,7 +160,7 @@ namespace UC2CT.Model.Definition.Architecture
             return null;
         }
 
-        #region hoge
+        #region clear_and_add_methods
         // 重複チェック付きの追加メソッド群
         public void Clear()
         {
