@@ -130,8 +130,7 @@ namespace UC2CT.Presentation
             Range bottomCell = _sheet.Cells[_headerRow + _rowsForOneElement + GetChildRowCount(topClaim), _startColumn] as Range;
             Range range = _sheet.Range[cell, bottomCell];
 
-            Range textCell = _sheet.Cells[_headerRow + _rowsForHeader, _startColumn] as Range;
-            DrawTextValue(textCell, range, topClaim);
+            DrawTextValue(cell, range, topClaim);
 
             Range achievementCell =_sheet.Cells[_headerRow + _rowsForOneElement, _startColumn] as Range;
             DrawAchievementValue(achievementCell, topClaim);
@@ -478,7 +477,7 @@ namespace UC2CT.Presentation
             {
                 if (element is Claim)
                 {
-                    if ((cell.Value2 == (element as Claim).Weight))
+                    if (cell.Value2 == (element as Claim).Weight)
                     {
                         return;
                     }

@@ -26,9 +26,7 @@ namespace UC2CT.Service
             using (var fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 var binaryFormatter = new BinaryFormatter { Binder = new ProjectBinder() };
-                var project = binaryFormatter.Deserialize(fileStream);
-
-                return project;
+                return binaryFormatter.Deserialize(fileStream);
             }
         }
 

@@ -126,13 +126,13 @@ namespace UC2CT.Model.Argument
 						{
 							if (strategyRelation.Target is Claim)
 							{
-								collection.Add(strategyRelation.Target as Claim);
+								collection.Add(strategyRelation.Target);
 							}
 						}
 					}
 					else if (rel.Target is Evidence)
 					{
-						collection.Add(rel.Target as Evidence);
+						collection.Add(rel.Target);
 					}
 				}
 
