@@ -135,7 +135,7 @@ namespace UC2CT.Presentation
             Range achievementCell =_sheet.Cells[_headerRow + _rowsForOneElement, _startColumn] as Range;
             DrawAchievementValue(achievementCell, topClaim);
 
-            DrawChildren(topClaim, _headerRow + _rowsForHeader, _headerRow + 1);
+            DrawChildren(topClaim, _headerRow + _rowsForHeader, _startColumn + _columnsForTopClaim);
         }
         
         /// <summary>
